@@ -2,11 +2,8 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 #endregion
 
 namespace GameJam
@@ -32,6 +29,8 @@ namespace GameJam
 			graphics = new GraphicsDeviceManager (this);
 			graphics.PreferredDepthStencilFormat = DepthFormat.Depth24Stencil8;
 			graphics.PreferMultiSampling = true;
+			// MonoGame asks for 32 samples before a device exists, which Mesa and most drivers lack.
+			graphics.PreparingDeviceSettings += (sender, e) => e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 4;
 			Content.RootDirectory = "Content";	            
 		}
 

@@ -1,6 +1,6 @@
 namespace GameJam
 {
-#if WINDOWS || XBOX
+#if WINDOWS || XBOX || DESKTOPGL
 	static class Program
 	{
 		/// <summary>
