@@ -82,14 +82,14 @@ namespace GameJam
 			// The eye and target shift by the same X, so the camera pans sideways without turning;
 			// it sits one unit toward +Z looking down -Z.
 			var View = Matrix.CreateLookAt (Vector3.Backward + Vector3.Right * X, Vector3.Zero + Vector3.Right * X, Vector3.Up);
-			var Projection = Matrix.CreatePerspectiveFieldOfView (MathHelper.PiOver4, 4.0f / 3.0f, 0.01f, 1024.0f);
+			var Projection = Matrix.CreatePerspectiveFieldOfView (MathHelper.PiOver4, GraphicsDevice.Viewport.AspectRatio, 0.01f, 1024.0f);
 			// Alpha blending lets the transparent parts of the front texture show the panel behind
-			// it.
+			// it, so that panel is drawn first.
 			GraphicsDevice.BlendState = BlendState.AlphaBlend;
 			// Culling is off so each quad stays visible whichever way its triangles wind.
 			GraphicsDevice.RasterizerState = RasterizerState.CullNone;
-			BackdropA.Draw (View, Projection);
 			BackdropB.Draw (View, Projection);
+			BackdropA.Draw (View, Projection);
 			
 			base.Draw(gameTime);
 		}

@@ -9,7 +9,8 @@ namespace GameJam.Tests
 	/// <summary>
 	/// Runs the real game once, as Program does, under Xvfb: MonoGame's DesktopGL cannot start a second
 	/// Game in a process once the first is disposed. A component drives it frame by frame: it reads the
-	/// back buffer, holds the Right arrow, reads it again, then holds the gamepad's Back button.
+	/// back buffer, reads it again with the Square's texels clear, holds the Right arrow, reads it again,
+	/// then holds the gamepad's Back button.
 	/// </summary>
 	public class GameRun : DrawableGameComponent
 	{
@@ -23,8 +24,11 @@ namespace GameJam.Tests
 		const int QuitFrames = 300;
 		int Frame;
 		public Color[] Start;
+		public Color[] SeeThrough;
 		public Color[] Panned;
 		public int Width;
+		public int Height;
+		Color[] OpaqueSquare;
 		public bool TimedOut;
 
 		public GameRun () : base (new GameJamGame ())
@@ -39,20 +43,29 @@ namespace GameJam.Tests
 		public override void Draw (GameTime gameTime)
 		{
 			Frame++;
+			var Square = Game.Content.Load<Texture2D> ("Square");
 			if (Frame == 3)
 			{
 				Start = BackBuffer ();
+				OpaqueSquare = new Color[Square.Width * Square.Height];
+				Square.GetData (OpaqueSquare);
+				Square.SetData (new Color[OpaqueSquare.Length]);
+			}
+			else if (Frame == 4)
+			{
+				SeeThrough = BackBuffer ();
+				Square.SetData (OpaqueSquare);
 				// SDL_KEYDOWN, pressed, with the Right arrow's scancode and keycode.
 				SDL_PushEvent (new[]{ 0x300, 0, 0, 1, 79, 0x4000004F, 0, 0, 0, 0, 0, 0, 0, 0 });
 			}
-			else if (Frame == 3 + PanFrames)
+			else if (Frame == 4 + PanFrames)
 			{
 				Panned = BackBuffer ();
 				// A virtual game controller, whose button 4 is Back under SDL's automatic mapping.
 				var Joystick = SDL_JoystickOpen (SDL_JoystickAttachVirtual (1, 6, 15, 0));
 				SDL_JoystickSetVirtualButton (Joystick, 4, 1);
 			}
-			else if (Frame == 3 + PanFrames + QuitFrames)
+			else if (Frame == 4 + PanFrames + QuitFrames)
 			{
 				TimedOut = true;
 				Game.Exit ();
@@ -62,7 +75,8 @@ namespace GameJam.Tests
 		Color[] BackBuffer ()
 		{
 			Width = GraphicsDevice.PresentationParameters.BackBufferWidth;
-			var Pixels = new Color[Width * GraphicsDevice.PresentationParameters.BackBufferHeight];
+			Height = GraphicsDevice.PresentationParameters.BackBufferHeight;
+			var Pixels = new Color[Width * Height];
 			GraphicsDevice.GetBackBufferData (Pixels);
 			return Pixels;
 		}
@@ -71,6 +85,7 @@ namespace GameJam.Tests
 	public class GameJamGameTests : IClassFixture<GameRun>
 	{
 		static readonly Color Square = new Color (255, 140, 0);
+		static readonly Color Circle = new Color (40, 160, 60);
 		readonly GameRun Run;
 
 		public GameJamGameTests (GameRun run)
@@ -83,6 +98,22 @@ namespace GameJam.Tests
 		{
 			Assert.Equal (Square, Run.Start[120 * Run.Width + 600]);
 			Assert.Equal (Color.CornflowerBlue, Run.Start[360 * Run.Width + 400]);
+		}
+
+		[Fact]
+		public void TheCircleShowsThroughTheSquaresClearTexels ()
+		{
+			Assert.Equal (Circle, Run.SeeThrough[120 * Run.Width + 500]);
+		}
+
+		[Fact]
+		public void TheCircleIsAsWideOnScreenAsItIsTall ()
+		{
+			// One unit seen from two units away, sized by the 45° vertical field of view.
+			var Side = Run.Height / 2 / (2 * MathF.Tan (MathHelper.PiOver4 / 2));
+			var Row = (Run.Height / 2 - 20) * Run.Width + Run.Width / 2;
+			Assert.Equal (Circle, Run.SeeThrough[Row + (int)(Side * 0.95f)]);
+			Assert.Equal (Color.CornflowerBlue, Run.SeeThrough[Row + (int)(Side * 1.05f)]);
 		}
 
 		[Fact]
