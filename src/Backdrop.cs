@@ -23,10 +23,10 @@ namespace GameJam
 		public Transform Transform{ get; private set; }
 		public Effect Effect{ get; set; }
 
-		public Backdrop(Effect effect, Texture2D[] textures2ds, float depth)
+		public Backdrop(Effect effect, Texture2D[] texture2Ds, float depth)
 		{
 			Effect = effect;
-			Texture2Ds = textures2ds;
+			Texture2Ds = texture2Ds;
 			Transform = new Transform ();
 			Transform.TranslationVector = Vector3.Forward * depth;
 		}
